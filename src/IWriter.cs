@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/*
+ * Interface for writing serialized data to various output formats.
+ */
+public class IWriter : ISerializer
+{
+
+}

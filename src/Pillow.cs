@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class Pillow : MonoBehaviour
+{
+	public float damage = 1;
+
+	// Use this for initialization
+	void Start ()
+	{
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	}
+	
+	void OnTriggerEnter2D(Collider2D collider)
+	{
+		if(collider.gameObject.tag == "Enemy")
+		{
+			// my root object
+			GameObject playerObj = transform.root.gameObject;
+			// my opponent's root object
+			GameObject opponentObj = collider.transform.root.gameObject;
+
+            PlayerController player = playerObj.GetComponent<PlayerController>();
+            if(!player.GetAttacking()) return;
+
+			OObjectController controller = playerObj.GetComponent<OObjectController>();
+			OObjectController opponentController = opponentObj.GetComponent<OObjectController>();
+			if(controller.IsAlignedWith(opponentController))
+			{
+				opponentObj.GetComponent<Health>().ApplyDamage(damage, controller.GetFlipX());
+				ParticleEmitter[] emitters = this.gameObject.GetComponentsInChildren<ParticleEmitter>();
+				emitters[0].Emit(10);
+			}
+		}
+	}
+}
