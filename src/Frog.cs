@@ -25,8 +25,8 @@ public class Frog : MonoBehaviour
 		requestTarget.AddStateLink(moveToTarget, requestTarget.ToMoveToTarget);
         requestTarget.AddStateLink(wander, requestTarget.ToWander);
 
-		moveToTarget.AddStateLink(idle, moveToTarget.ToIdle);
 		moveToTarget.AddStateLink(attack, moveToTarget.ToAttack);
+		moveToTarget.AddStateLink(idle, moveToTarget.ToIdle);
 
 		attack.AddStateLink(idle, Attack.ToIdle);
 
