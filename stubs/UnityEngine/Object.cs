@@ -30,6 +30,7 @@ namespace UnityEngine
 		{
 			if(obj is GameObject go) {
 				Engine.scene.Remove(go);
+				foreach(Component component in go.components) component.destroyed = true;
 				foreach(Transform child in go.transform.children) Destroy(child.gameObject);
 			} else if(obj is Component component) {
 				component.gameObject.components.Remove(component);
