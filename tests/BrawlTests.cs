@@ -72,6 +72,7 @@ public class BrawlTests
 	[Fact]
 	public void XYAndHeldXSwingThePillowWhileAttacking()
 	{
+		Object.Destroy(GameObject.Find("Frog"));
 		PlayerController controller = player.GetComponent<PlayerController>();
 		Transform pillow = controller.pillow.transform;
 		Vector3 start = pillow.localPosition;
