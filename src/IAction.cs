@@ -20,11 +20,6 @@ public abstract class IAction : ObjectInjector
 		}
 	}
 
-	public new virtual void SetObject(GameObject obj)
-	{
-		base.SetObject(obj);
-	}
-
 	private bool _blocking;
 }
 

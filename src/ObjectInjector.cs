@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class ObjectInjector {
-	public void SetObject(GameObject gameObject)
+	public virtual void SetObject(GameObject gameObject)
     {
         obj = gameObject;
     }

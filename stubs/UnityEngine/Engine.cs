@@ -47,7 +47,7 @@ namespace UnityEngine
 			objects.Where(o => !o.destroyed).SelectMany(o => o.components.OfType<MonoBehaviour>().ToArray());
 
 		// calls the script's method of that name, if it has one; what it throws is logged, as the engine does
-		public static void Send(MonoBehaviour script, string message, params object[] args)
+		internal static void Send(MonoBehaviour script, string message, params object[] args)
 		{
 			MethodInfo method = script.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			try {
@@ -57,7 +57,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static void SendToObject(GameObject go, string message, params object[] args)
+		internal static void SendToObject(GameObject go, string message, params object[] args)
 		{
 			foreach(MonoBehaviour script in Scripts(new[] { go })) Send(script, message, args);
 		}
@@ -93,6 +93,7 @@ namespace UnityEngine
 		{
 			Clear();
 			Input.held.Clear();
+			Input.down.Clear();
 			Input.axes.Clear();
 			PlayerPrefs.prefs.Clear();
 			Network.Disconnect();

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public enum NetworkPeerType { Disconnected, Server, Client }
 
-	public enum RPCMode { Server, Others, OthersBuffered, All, AllBuffered }
+	public enum RPCMode { All, AllBuffered }
 
 	public class RPC : Attribute { }
 
@@ -23,11 +23,11 @@ namespace UnityEngine
 
 		public bool isMine => owner == Network.player;
 
-		// All and AllBuffered call the method on this object's scripts too
+		// calls the method on this object's scripts too
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
-			if(mode == RPCMode.All || mode == RPCMode.AllBuffered) Engine.SendToObject(gameObject, name, args);
-			Network.Send(owner, name + "(" + string.Join(", ", args) + ") to " + mode, mode.ToString().EndsWith("Buffered"));
+			Engine.SendToObject(gameObject, name, args);
+			Network.Send(owner, name + "(" + string.Join(", ", args) + ") to " + mode, mode == RPCMode.AllBuffered);
 		}
 
 		public void RPC(string name, NetworkPlayer target, params object[] args)
