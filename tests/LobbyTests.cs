@@ -82,7 +82,7 @@ public class LobbyTests
 		Click("Send", "again");
 		host.Run(1);
 		int field = GUILayout.drawn.IndexOf("field 0: ");
-		Assert.Equal(new[] { "Ann: hello", "Ann: again" }, GUILayout.drawn.GetRange(field - 2, 2));
+		Assert.Equal(new[] { "Ann: hello", "", "Ann: again", "" }, GUILayout.drawn.GetRange(field - 4, 4));
 		Assert.Contains("AddChatMessage(Ann: again) to AllBuffered", Network.sent);
 	}
 

@@ -47,7 +47,7 @@ namespace UnityEngine
 			return text;
 		}
 
-		public static void Space(float pixels) { }
+		public static void Space(float pixels) { drawn.Add(""); }
 
 		public static GUILayoutOption Height(float height) => new GUILayoutOption();
 	}
