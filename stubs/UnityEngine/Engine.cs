@@ -62,7 +62,7 @@ namespace UnityEngine
 			foreach(MonoBehaviour script in Scripts(new[] { go })) Send(script, message, args);
 		}
 
-		public static void SendToScene(string message, params object[] args)
+		internal static void SendToScene(string message, params object[] args)
 		{
 			foreach(MonoBehaviour script in Scripts(scene.ToArray())) Send(script, message, args);
 		}
