@@ -114,7 +114,7 @@ public class MultiplayerScript : MonoBehaviour {
       GUILayout.Space(5);
 
       GUILayout.Label( "Enter Server port number" );
-      connectionPort = int.Parse( GUILayout.TextField( connectionPort.ToString() ) );
+      if( int.TryParse( GUILayout.TextField( connectionPort.ToString() ), out int port ) ) connectionPort = port;
 
       GUILayout.Space(10);
 
@@ -143,7 +143,7 @@ public class MultiplayerScript : MonoBehaviour {
       GUILayout.Space(5);
 
       GUILayout.Label( "Enter Port number" );
-      connectionPort = int.Parse( GUILayout.TextField( connectionPort.ToString() ) );
+      if( int.TryParse( GUILayout.TextField( connectionPort.ToString() ), out int port ) ) connectionPort = port;
 
       GUILayout.Space(5);
 

@@ -99,7 +99,7 @@ public class StateMachine
 	
 	public void RevertToPrevious()
 	{
-		ChangeStates(_prevState);
+		if(_prevState != null) ChangeStates(_prevState);
 	}
 	
 	public IState GetCurrentState()

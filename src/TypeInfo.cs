@@ -16,7 +16,7 @@ public static class TypeInfo
           typeof( uint ), typeof( ulong ), typeof( System.Guid ), typeof( System.DateTime ), typeof( System.DateTimeOffset ), 
           typeof( System.TimeSpan ) };
 
-        int index = System.Array.IndexOf( types, t );
+        int index = System.Array.IndexOf( types, t.IsEnum ? typeof( System.Enum ) : t );
         if (index != -1) {
             return true;
         }

@@ -20,6 +20,8 @@ public class XmlFileSerializer
         settings.Indent = true;
         settings.NewLineChars = "\n";
         settings.NewLineHandling = NewLineHandling.Replace;
+        // the root node's children are all written at the top level
+        settings.ConformanceLevel = ConformanceLevel.Fragment;
 
         // make a new file, or open one up
         // setup the xml writer
@@ -29,7 +31,7 @@ public class XmlFileSerializer
         ISerializerNode rootNode = writer.GetRootNode();
 
         // start the writing document
-        xml.WriteStartDocument();
+        xml.WriteProcessingInstruction("xml", "version=\"1.0\" encoding=\"utf-8\"");
 
         // write all the child nodes
         foreach (var child in rootNode.Children)
@@ -45,8 +47,7 @@ public class XmlFileSerializer
             xml.WriteEndElement();
         }
 
-        // end and close the xml document
-        xml.WriteEndDocument();
+        // close the xml document
         xml.Close();
     }
 
@@ -63,6 +64,7 @@ public class XmlFileSerializer
         // xml reader object
         XmlReaderSettings settings = new XmlReaderSettings();
         settings.XmlResolver = null;
+        settings.ConformanceLevel = ConformanceLevel.Fragment;
         XmlReader xml = XmlReader.Create(fs, settings);
 
         if (xml == null) {

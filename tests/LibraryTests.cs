@@ -60,6 +60,8 @@ public class LibraryTests
 		writer.AddValue("name", "Ann");
 		writer.EndObject();
 		writer.EndObject();
+		writer.StartObject("save");
+		writer.EndObject();
 		string path = Path.GetTempFileName(), copy = Path.GetTempFileName();
 		new XmlFileSerializer().Write(writer, path);
 
@@ -68,6 +70,7 @@ public class LibraryTests
 		ISerializerNode game = reader.GetRootNode().Children["game"];
 		Assert.Equal("3", game.Values["level"]);
 		Assert.Equal("Ann", game.Children["player"].Values["name"]);
+		Assert.Equal(new[] { "game", "save" }, reader.GetRootNode().Children.Keys);
 
 		Host.Main(new[] { "xml", path, copy });
 		Assert.Equal(File.ReadAllText(path), File.ReadAllText(copy));
@@ -80,6 +83,7 @@ public class LibraryTests
 		Assert.True(TypeInfo.IsPrimitive(typeof(string)));
 		Assert.True(TypeInfo.IsPrimitive(typeof(System.DateTime)));
 		Assert.False(TypeInfo.IsPrimitive(typeof(Vector3)));
+		Assert.True(TypeInfo.IsPrimitive(typeof(Status)));
 		Assert.Same(ISingleton<List<int>>.instance, ISingleton<List<int>>.instance);
 	}
 
@@ -137,6 +141,11 @@ public class LibraryTests
 		fsm.RevertToPrevious();
 		Assert.Same(a, fsm.GetCurrentState());
 		Assert.Same(b, fsm.GetPreviousState());
+
+		StateMachine first = new StateMachine(owner);
+		first.ChangeStates(a);
+		first.RevertToPrevious();
+		Assert.Same(a, first.GetCurrentState());
 	}
 
 	[Fact]

@@ -14,6 +14,12 @@ public class LobbyTests
 		host.Run(1);
 	}
 
+	void Type(int field, string text)
+	{
+		host.Command("type " + field + " " + text);
+		host.Run(1);
+	}
+
 	MultiplayerScript Lobby() { return GameObject.Find("Lobby").GetComponent<MultiplayerScript>(); }
 
 	GameObject[] Players() { return Engine.scene.Where(o => o.name == "NetworkPlayer").ToArray(); }
@@ -49,6 +55,10 @@ public class LobbyTests
 	public void BackReturnsAndExitQuits()
 	{
 		Click("Setup Server");
+		Type(1, "");
+		Assert.Contains("[Start Server]", GUILayout.drawn);
+		host.Run(1);
+		Assert.Contains("field 1: 8003", GUILayout.drawn);
 		Click("Back");
 		host.Run(1);
 		Assert.Contains("[Connect to Server]", GUILayout.drawn);
@@ -60,6 +70,11 @@ public class LobbyTests
 	[Fact]
 	public void ConnectWithAnEmptyNameIsPlayerAndEscapeTogglesTheClientWindow()
 	{
+		Click("Connect to Server");
+		Type(2, "80a");
+		Assert.Contains("[Connect]", GUILayout.drawn);
+		host.Run(1);
+		Assert.Contains("field 2: 8003", GUILayout.drawn);
 		Connect("");
 		Assert.Equal(NetworkPeerType.Client, Network.peerType);
 		Assert.Equal("Player", PlayerPrefs.GetString("PlayerName"));
