@@ -201,9 +201,9 @@ public class RequestTarget : IState
 
 	public override void Enter(GameObject owner)
 	{
-		GameObject bgObj = GameObject.Find("AIBlackboard");
-		Blackboard behGroup= bgObj.GetComponent<Blackboard>();
-		behGroup.RequestTarget(owner);
+		GameObject bbObj = GameObject.Find("AIBlackboard");
+		Blackboard blackboard = bbObj.GetComponent<Blackboard>();
+		blackboard.RequestTarget(owner);
 	}
 	
 	public override void Update(GameObject owner)
