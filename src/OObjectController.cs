@@ -37,8 +37,7 @@ public class OObjectController : MonoBehaviour
     void Update()
     {
 		UpdateJump();
-        Vector3 nextPos = transform.position;
-        nextPos = new Vector3(transform.position.x + _velocity.x * Time.deltaTime,
+        Vector3 nextPos = new Vector3(transform.position.x + _velocity.x * Time.deltaTime,
                               transform.position.y + _velocity.y * Time.deltaTime, 0);
 
 		// z-sort it

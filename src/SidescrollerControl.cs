@@ -25,7 +25,7 @@ public class SidescrollerControl : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-    grounded = (bool) Physics2D.OverlapCircle( groundCheck.position, groundRadius, whatIsGround );
+    grounded = Physics2D.OverlapCircle( groundCheck.position, groundRadius, whatIsGround );
 
     float move = Input.GetAxis("Horizontal");
     rigidbody2D.velocity = new Vector2( move * speed, rigidbody2D.velocity.y );

@@ -23,7 +23,7 @@ namespace UnityEngine
 
 		public static bool operator !=(Object a, Object b) => !(a == b);
 
-		public static explicit operator bool(Object obj) => obj != null;
+		public static implicit operator bool(Object obj) => obj != null;
 
 		// a GameObject goes with its children; a component leaves its object
 		public static void Destroy(Object obj)
