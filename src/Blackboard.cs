@@ -14,7 +14,7 @@ public class Blackboard : MonoBehaviour
 
     public bool RequestTarget(GameObject requester)
     {
-        for(int i = 0; i < 4; ++i) {
+        for(int i = 0; i < _targets.Length; ++i) {
             if(_targets[i] == null) continue;
             if(_targets[i].second == null) {
                 _targets[i].second = requester;
