@@ -5,7 +5,7 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The brawl scene's jobs, run through the example host.
+// The brawl scene, run through the example host.
 public class BrawlTests
 {
 	Host host = new Host("brawl");

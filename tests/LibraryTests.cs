@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Status = IBehavior.Status;
 
-// The library parts and the rules the jobs rest on.
+// The library parts and the rules the game rests on.
 public class LibraryTests
 {
 	public LibraryTests() { Engine.Reset(); }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The lobby scene's jobs, run through the example host.
+// The lobby scene, run through the example host.
 public class LobbyTests
 {
 	Host host = new Host("lobby");
